@@ -33,7 +33,7 @@ namespace Privivan.Common.Paginate
             var arr = Array.CreateInstance(originalItemType, 2);
 
             var i = 0;
-            while (reader.Read())
+            while (reader.Read() && reader.TokenType != JsonTokenType.EndArray)
             {
                 if (reader.TokenType == JsonTokenType.String)
                 {
@@ -68,7 +68,8 @@ namespace Privivan.Common.Paginate
         public override void Write(Utf8JsonWriter writer, Array value, JsonSerializerOptions options)
         {
             if (value.Length == 0) return;
-            var elementType = value.GetValue(0).GetType();
+            var elementType = value.GetType().GetElementType();
+            elementType = Nullable.GetUnderlyingType(elementType) ?? elementType;
 
             writer.WriteStartArray();
 
@@ -84,10 +85,10 @@ namespace Privivan.Common.Paginate
             => underlyingArrayType switch
             {
                 var t when underlyingArrayType == typeof(string) => array as string[],
-                var t when underlyingArrayType == typeof(decimal) => (array as decimal[]).Select(s => s.ToString(CultureInfo.InvariantCulture)),
-                var t when underlyingArrayType == typeof(double) => (array as double[]).Select(s => s.ToString(CultureInfo.InvariantCulture)),
-                var t when underlyingArrayType == typeof(int) => (array as int[]).Select(s => s.ToString(CultureInfo.InvariantCulture)),
-                var t when underlyingArrayType == typeof(DateTime) => (array as DateTime[]).Select(s => s.ToString(Field.DateTimeFormat, CultureInfo.InvariantCulture)),
+                var t when underlyingArrayType == typeof(decimal) => array.Cast<decimal?>().Select(s => s?.ToString(CultureInfo.InvariantCulture)),
+                var t when underlyingArrayType == typeof(double) => array.Cast<double?>().Select(s => s?.ToString(CultureInfo.InvariantCulture)),
+                var t when underlyingArrayType == typeof(int) => array.Cast<int?>().Select(s => s?.ToString(CultureInfo.InvariantCulture)),
+                var t when underlyingArrayType == typeof(DateTime) => array.Cast<DateTime?>().Select(s => s?.ToString(Field.DateTimeFormat, CultureInfo.InvariantCulture)),
                 _ => Array.Empty<string>()
             };
     }

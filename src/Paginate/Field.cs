@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Text.Json;
 
 namespace Privivan.Common.Paginate
@@ -242,11 +243,20 @@ namespace Privivan.Common.Paginate
         {
             if (!Value.StartsWith('[') || !Value.EndsWith(']')) return null;
 
-            var values = Value.Trim(new[] { '[', ']' }).Split(',');
+            string[] values;
+            try
+            {
+                using var document = JsonDocument.Parse(Value);
+                values = document.RootElement.EnumerateArray().Select(item => item.ValueKind == JsonValueKind.String ? item.GetString() : item.GetRawText()).ToArray();
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
             var arr = new T[values.Length];
             for (int i = 0; i < values.Length; i++)
             {
-                var strValue = values[i].Trim('"');
+                var strValue = values[i];
                 var (valid, value) = projection(strValue);
                 if (!valid)
                 {

@@ -80,6 +80,7 @@ namespace Privivan.Common.Paginate
         public PaginateQuery(PaginateQuery query)
         {
             Fields = query.Fields;
+            FieldsExpression = query.FieldsExpression;
             StartIndex = query.StartIndex;
             PageSize = query.PageSize;
             SortParameters = query.SortParameters;

@@ -52,6 +52,10 @@ namespace Privivan.Common.Tests
             Assert.Equal(new[] { 0.5, 1.5 }, field.ToDoubleArray());
             field.SetStringArray(new[] { "a", "b" });
             Assert.Equal(new[] { "a", "b" }, field.ToStringArray());
+            field.SetStringArray(new[] { "a,b", "say \"hi\" é<" });
+            Assert.Equal(new[] { "a,b", "say \"hi\" é<" }, field.ToStringArray());
+            field.SetStringArray(new[] { null, "a" });
+            Assert.Equal("[null,\"a\"]", field.Value);
         }
 
         [Fact]

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq.Expressions;
 using System.Text.Json;
 using Privivan.Common.Paginate;
 using Xunit;
@@ -30,6 +32,9 @@ namespace Privivan.Common.Tests
             Assert.Equal(Condition.Between, read.Fields[0].Condition);
             Assert.Equal(Operator.Or, read.Fields[0].Operator);
             Assert.Equal(new[] { 18, 65 }, read.Fields[0].ToIntArray());
+
+            var expressions = new List<Expression<Func<object, bool>>> { item => item != null };
+            Assert.Same(expressions, new PaginateQuery(new PaginateQuery(0, 10, null, expressions)).FieldsExpression);
 
             var response = new PaginatedResponse<string>(new[] { "Zoe" }, 42);
             Assert.Equal("{\"TotalItems\":42,\"Datas\":[\"Zoe\"]}", JsonSerializer.Serialize(response));
