@@ -39,7 +39,7 @@ namespace Privivan.Common.Paginate
                 {
                     if (i > 1)
                     {
-                        throw new JsonException($"Arrays used for between expression must have exactly two items.");
+                        throw new JsonException("Arrays used for between expression must have exactly two items.");
                     }
 
                     var stringValue = reader.GetString();
@@ -57,11 +57,11 @@ namespace Privivan.Common.Paginate
         private static object? FromStringValue(Type targetType, string? value, string? format = null)
             => targetType switch
             {
-                var t when targetType == typeof(string) => value,
-                var t when targetType == typeof(decimal) => decimal.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var result) ? result : null,
-                var t when targetType == typeof(double) => double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var result) ? result : null,
-                var t when targetType == typeof(int) => int.TryParse(value, out var result) ? result : null,
-                var t when targetType == typeof(DateTime) => DateTime.TryParseExact(value, format ?? Field.DateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var result) ? result : null,
+                _ when targetType == typeof(string) => value,
+                _ when targetType == typeof(decimal) => decimal.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var result) ? result : null,
+                _ when targetType == typeof(double) => double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var result) ? result : null,
+                _ when targetType == typeof(int) => int.TryParse(value, out var result) ? result : null,
+                _ when targetType == typeof(DateTime) => DateTime.TryParseExact(value, format ?? Field.DateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var result) ? result : null,
                 _ => null
             };
 
@@ -84,11 +84,11 @@ namespace Privivan.Common.Paginate
         private static IEnumerable<string> ToStringEnumerable(Type underlyingArrayType, Array array)
             => underlyingArrayType switch
             {
-                var t when underlyingArrayType == typeof(string) => array as string[],
-                var t when underlyingArrayType == typeof(decimal) => array.Cast<decimal?>().Select(s => s?.ToString(CultureInfo.InvariantCulture)),
-                var t when underlyingArrayType == typeof(double) => array.Cast<double?>().Select(s => s?.ToString(CultureInfo.InvariantCulture)),
-                var t when underlyingArrayType == typeof(int) => array.Cast<int?>().Select(s => s?.ToString(CultureInfo.InvariantCulture)),
-                var t when underlyingArrayType == typeof(DateTime) => array.Cast<DateTime?>().Select(s => s?.ToString(Field.DateTimeFormat, CultureInfo.InvariantCulture)),
+                _ when underlyingArrayType == typeof(string) => array as string[],
+                _ when underlyingArrayType == typeof(decimal) => array.Cast<decimal?>().Select(s => s?.ToString(CultureInfo.InvariantCulture)),
+                _ when underlyingArrayType == typeof(double) => array.Cast<double?>().Select(s => s?.ToString(CultureInfo.InvariantCulture)),
+                _ when underlyingArrayType == typeof(int) => array.Cast<int?>().Select(s => s?.ToString(CultureInfo.InvariantCulture)),
+                _ when underlyingArrayType == typeof(DateTime) => array.Cast<DateTime?>().Select(s => s?.ToString(Field.DateTimeFormat, CultureInfo.InvariantCulture)),
                 _ => Array.Empty<string>()
             };
     }
