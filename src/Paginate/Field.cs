@@ -256,8 +256,7 @@ namespace Privivan.Common.Paginate
             var arr = new T[values.Length];
             for (int i = 0; i < values.Length; i++)
             {
-                var strValue = values[i];
-                var (valid, value) = projection(strValue);
+                var (valid, value) = projection(values[i]);
                 if (!valid)
                 {
                     return null;
